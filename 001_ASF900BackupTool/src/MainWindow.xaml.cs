@@ -332,7 +332,7 @@ namespace ASF900BackupTool
             doingInformationWrite("Backup", "Thumbnail Backup", "Backup thumbnails for person search start.");
 
             string mdDetectedSrcPath = @"C:\pps\detected\";
-            string mdDetectedDstPath = backupPath + "mddb";
+            string mdDetectedDstPath = backupPath + "detected";
             if (bBackupMode)
             {
                 retResult = robocopy(mdDetectedSrcPath, mdDetectedDstPath, true, out robocopyOutput);
