@@ -447,8 +447,9 @@ namespace ASF900BackupTool
                 p.WaitForExit();
 
                 message = resultOutput;
-                // Only exit code 1 counts as success; every other code returns false.
-                if (p.ExitCode == 1)
+                // Exit codes below 8 mean no copy failed (0 nothing to copy, 1 copied, 2 extra
+                // files removed by /mir, 4 mismatches); 8 and above report failures.
+                if (p.ExitCode < 8)
                 {
                     retResult = true;// 成功
                 }
