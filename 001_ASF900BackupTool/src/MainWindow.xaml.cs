@@ -263,8 +263,9 @@ namespace ASF900BackupTool
                 retResult = rdb.dumpBRK(backupPath, out message);
                 if (retResult == false)
                 {
-                    // Step failures here are only logged; the run continues with the next step and
-                    // bProgInstallResult is left unchanged.
+                    // A failed step is logged and clears bProgInstallResult; the run continues
+                    // with the next step.
+                    bProgInstallResult = false;
                     doingInformationWrite("Database", "BRK Backup", message);
                 }
                 else
@@ -279,6 +280,7 @@ namespace ASF900BackupTool
             retResult = rdb.dumpMM(backupPath, out message);
             if (retResult == false)
             {
+                bProgInstallResult = false;
                 doingInformationWrite("Database", "MM Backup", message);
             }
             else
@@ -292,6 +294,7 @@ namespace ASF900BackupTool
             retResult = rdb.dumpOMM(backupPath, out message);
             if (retResult == false)
             {
+                bProgInstallResult = false;
                 doingInformationWrite("Database", "OMM Backup", message);
             }
             else
@@ -325,6 +328,10 @@ namespace ASF900BackupTool
             {
                 doingInformationWrite("Backup", "Thumbnail Backup", "Backup Thumbnails complete.");
             }
+            else
+            {
+                bProgInstallResult = false;
+            }
 
             WorkerInstall.ReportProgress(doingBarPlus());
 
@@ -348,6 +355,7 @@ namespace ASF900BackupTool
             }
             else
             {
+                bProgInstallResult = false;
                 doingInformationWrite("Backup", "Thumbnail Backup", "Backup thumbnails for person search  failed.");
             }
 
@@ -372,6 +380,7 @@ namespace ASF900BackupTool
             }
             else
             {
+                bProgInstallResult = false;
                 doingInformationWrite("Backup", "Mddb Backup", "Backup Mddb database failed.");
             }
 
