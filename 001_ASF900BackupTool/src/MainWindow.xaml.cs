@@ -562,7 +562,7 @@ namespace ASF900BackupTool
             if (bProgInstallResult)           // 処理成功
             {
                 doingInformationWrite(Properties.Resources.stpMsg02010, string.Empty, Properties.Resources.stpMsg02011);
-                this.Dispatcher.Invoke(new messageDelegate(nextButtonDisable), new object[] { });
+                this.Dispatcher.Invoke(new messageDelegate(nextButtonEnable), new object[] { });
             }
             else                                // 処理失敗
             {
