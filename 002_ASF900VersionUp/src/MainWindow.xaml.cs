@@ -383,8 +383,8 @@ namespace ASF900VersionUp
 			// the backup are removed.
 			rslt = robocopy(fromImgPath, toImgPath, false, out doingMessage);
 			doingInformationWrite("Restore", "Registed image Restore", doingMessage);
-			// Only robocopy exit code 1 counts as success (see robocopy), so a copy that found
-			// nothing new is reported as failed.
+			// robocopy exit codes below 8 count as success (see robocopy), so a copy that found
+			// nothing new is reported as complete.
 			if (rslt == true)
 			{
 				doingInformationWrite("Restore", "Registed image Restore", "Restore registed image complete.");
@@ -471,9 +471,9 @@ namespace ASF900VersionUp
 
 				message = sOutudium;
 
-				// Only exit code 1 (files were copied) returns true; 0, where nothing needed
-				// copying, and every other code return false.
-				if (p.ExitCode == 1)
+				// Exit codes below 8 mean no copy failed (0 nothing to copy, 1 copied, 2 extra
+				// files removed by /mir, 4 mismatches) and return true; 8 and above return false.
+				if (p.ExitCode < 8)
 				{
 					ret = true;
 				}
