@@ -585,7 +585,8 @@ namespace ASF900VersionUp
 				reg.SetValue(regType, regData);
 				rslt = true;
 
-			} catch {
+			} catch (Exception ex) {
+				emsg = ex.Message;
 			} finally {
 				//Finally:try~catchの終わりには必ず呼ばれる処理
 				if (reg != null) {
@@ -605,7 +606,8 @@ namespace ASF900VersionUp
 				reg.SetValue(regType, regData);
 				rslt = true;
 
-			} catch {
+			} catch (Exception ex) {
+				emsg = ex.Message;
 			} finally {
 				//Finally:try~catchの終わりには必ず呼ばれる処理
 				if (reg != null) {
