@@ -422,8 +422,8 @@ namespace ASF900VersionUp
 		private bool robocopy(string srcDir, string dstDir, bool isMove, out string message)
 		{
 			bool ret = false;
-			string sOutudium = "";
-			string sErrordium = "";
+			string sOutput = "";
+			string sError = "";
 
 			message = "";
 
@@ -464,12 +464,12 @@ namespace ASF900VersionUp
 
 				// Standard output is read to the end before standard error; output large enough to
 				// fill the error pipe first can block both processes.
-				sOutudium = p.StandardOutput.ReadToEnd();
-				sErrordium = p.StandardError.ReadToEnd();
+				sOutput = p.StandardOutput.ReadToEnd();
+				sError = p.StandardError.ReadToEnd();
 
 				p.WaitForExit();
 
-				message = sOutudium;
+				message = sOutput;
 
 				// Exit codes below 8 mean no copy failed (0 nothing to copy, 1 copied, 2 extra
 				// files removed by /mir, 4 mismatches) and return true; 8 and above return false.
