@@ -654,12 +654,12 @@ namespace ASF900BackupTool
         {
             // The active step gets the 255,17,0 border and 255,187,0 fill; the other steps get the
             // 253,246,246 border and 128,128,128 fill.
-            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)17, (byte)0));
-            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)187, (byte)0));
-            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
-            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
+            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 17, 0));
+            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, 255, 187, 0));
+            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
+            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             ucMainPage.tbkDescription.Text = Properties.Resources.stpMsg01000;   //スタートページ説明文
         }
         /// <summary>
@@ -667,12 +667,12 @@ namespace ASF900BackupTool
         /// </summary>
         private void step2DoingDisp()
         {
-            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)17, (byte)0));
-            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)187, (byte)0));
-            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
-            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
+            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 17, 0));
+            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, 255, 187, 0));
+            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
+            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             ucMainPage.tbkDescription.Text = Properties.Resources.stpMsg02000;   //ミドル説明文
         }
         /// <summary>
@@ -680,12 +680,12 @@ namespace ASF900BackupTool
         /// </summary>
         private void step3DoingDisp()
         {
-            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)17, (byte)0));
-            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, (byte)255, (byte)187, (byte)0));
-            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
-            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, (byte)253, (byte)246, (byte)246));
-            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, (byte)128, (byte)128, (byte)128));
+            ucMainPage.borderStep3.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 255, 17, 0));
+            ucMainPage.borderStep3.Background = new SolidColorBrush(Color.FromArgb(255, 255, 187, 0));
+            ucMainPage.borderStep1.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep1.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
+            ucMainPage.borderStep2.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 253, 246, 246));
+            ucMainPage.borderStep2.Background = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             ucMainPage.tbkDescription.Text = Properties.Resources.stpMsg03000;   //ライセンス登録説明文
         }
 
