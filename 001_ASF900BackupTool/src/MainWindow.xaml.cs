@@ -498,19 +498,11 @@ namespace ASF900BackupTool
         private void serverConfigurationSet()
         {
             bool result = false;
-
-            string bIpda = strBrokerIpAddress;
-            string bMacda = strBrokerMacAddress;
-
-            string fIpda = strFaceMatchIpAddress;
-            string fMacda = strFaceMatchMacAddress;
-
-            bool bMaster = bMasterMode;
             string message = string.Empty;
 
             doingInformationWrite("Server Configuration", "Register", "Start");
             result = ServerConfiguration.Instance.serverConfigurationSet(
-                bIpda, bMacda, fIpda, fMacda, bMaster, ref message);
+                strBrokerIpAddress, strBrokerMacAddress, strFaceMatchIpAddress, strFaceMatchMacAddress, bMasterMode, ref message);
             if (result == false)
             {
                 bProgInstallResult = false;       // インストールステップ中断

@@ -505,16 +505,11 @@ namespace ASF900VersionUp
 		// サーバ構成情報を登録
 		private void serverConfigurationSet() {
 			bool rslt = false;
-			string tmpBrkIp = strBrokerIpAddress;
-			string tmpBrkMac = strBrokerMacAddress;
-			string tmpFmIp = strFaceMatchIpAddress;
-			string tmpFmMac = strFaceMatchMacAddress;
-			bool tmpMode = bMasterMode;
 			string doingEMessage = string.Empty;
 
 			doingInformationWrite("Server Configuration", "Register", "Start");
-			rslt = ServerConfiguration.Instance.serverConfigurationSet(tmpBrkIp, tmpBrkMac,
-																 tmpFmIp, tmpFmMac, tmpMode, ref doingEMessage);
+			rslt = ServerConfiguration.Instance.serverConfigurationSet(strBrokerIpAddress, strBrokerMacAddress,
+																 strFaceMatchIpAddress, strFaceMatchMacAddress, bMasterMode, ref doingEMessage);
 			if (rslt == false) {
 				//インストール失敗
 				bProgInstallResult = false;
