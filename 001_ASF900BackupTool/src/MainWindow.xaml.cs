@@ -529,8 +529,7 @@ namespace ASF900BackupTool
             }
             // With the clamp the largest value is 9 * 10000 / 10 = 9000, and the product of at
             // most 90000 stays far from int overflow.
-            int prBar = doingBar * MAX_PROGRESS_BARCNT / doneLimitBar;
-            return prBar;
+            return doingBar * MAX_PROGRESS_BARCNT / doneLimitBar;
         }
 
         // 戻り値：なし

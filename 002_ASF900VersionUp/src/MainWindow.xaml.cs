@@ -619,8 +619,7 @@ namespace ASF900VersionUp
 				doingBar = doneLimitBar - 1;
 			}
 
-			int retVal = (doingBar * MAX_PROGRESS_BARCNT) / doneLimitBar;
-			return retVal;
+			return (doingBar * MAX_PROGRESS_BARCNT) / doneLimitBar;
 		}
 
 		//進捗バー更新
